@@ -113,6 +113,7 @@ namespace UnityEngine
 			Input.touchCount = touch ? 1 : 0;
 			Input.keys = new HashSet<string>(keys == null ? new string[0] : keys.Split('+'));
 			GUI.typed = typed ?? "";
+			if (Input.keys.Contains("backspace")) GUI.typed += "\b";
 			GUI.click = drag ? null : click;
 			List<Component> live = Live();
 			foreach (Component c in live.Where(c => !started.Contains(c))) Call(c, "Awake");

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -32,6 +33,12 @@ public abstract class Play
 		Match m = Host.drawn.Select(d => Regex.Match(d, @"\[(-?\d+),(-?\d+) (\d+)x(\d+)\] """ + Regex.Escape(text) + @"""")).First(x => x.Success);
 		float[] r = Enumerable.Range(1, 4).Select(i => float.Parse(m.Groups[i].Value)).ToArray();
 		Host.Frame(new Vector2(r[0] + r[2] / 2, r[1] + r[3] / 2));
+	}
+
+	// Runs frames until the condition holds, for at most that many seconds of game time.
+	protected static void Until(Func<bool> done, float seconds = 10)
+	{
+		for (float end = Time.time + seconds; !done() && Time.time < end;) Host.Frame();
 	}
 
 	protected static bool Shows(string text)

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -14,5 +16,59 @@ public class SettingsTests : Play
 			Click("Table");
 			Assert.Equal(i % 5, GUISettingss.selectTable);
 		}
+	}
+
+	[Fact]
+	public void PagesChangeByArrowsKeysAndScroll()
+	{
+		Start("Settings");
+		Run("click 790 130");
+		Assert.True(Shows("Options"));
+		Run("key left");
+		Assert.True(Shows("Play Mode"));
+		Run("scroll -10");
+		Assert.True(Shows("Style"));
+		Run("scroll 0", "scroll 10");
+		Assert.True(Shows("Play Mode"));
+		Run("click 490 130", "frames 1");
+		Assert.True(Shows("Style"));
+	}
+
+	[Fact]
+	public void PlayModeChoicesAndTheRestartFlag()
+	{
+		GUISettingss.selectionGame = 0;
+		GUISettingss.selectionMode = 0;
+		GUISettingss.computer = true;
+		GUINavegation.gamestate = "";
+		Start("Settings");
+		Click("Snooker");
+		Assert.Equal(4, GUISettingss.selectionGame);
+		Assert.Equal("RESTART", GUINavegation.gamestate);
+		Click("Match");
+		Assert.Equal(1, GUISettingss.selectionMode);
+		Assert.Equal("Computer", GUISettingss.player2);
+		Click(" Show Trajectories");
+		Assert.False(GUISettingss.trajectories);
+		Click("Computer Opponent");
+		Run("frames 2");
+		Assert.Equal("Player 2", GUISettingss.player2);
+		Click("Player 2");
+		Run("type Ann");
+		Assert.Equal("Player 2Ann", GUISettingss.player2);
+	}
+
+	[Fact]
+	public void DownloadNewVersionOpensThisSystemsDownload()
+	{
+		string bin = Directory.CreateTempSubdirectory().FullName;
+		File.WriteAllText(bin + "/xdg-open", "#!/bin/sh\necho \"$@\" > " + bin + "/opened\n");
+		File.SetUnixFileMode(bin + "/xdg-open", (UnixFileMode)0x1ed);
+		Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
+		PlayIntroSound.mayorversion = "24";
+		PlayIntroSound.publmayorversion = "25";
+		Start("Settings");
+		Click("Download New Version");
+		Assert.Equal("http://www.cuesports.example/Billiards/downloads/Linux/Billiards.zip\n", File.ReadAllText(bin + "/opened"));
 	}
 }
