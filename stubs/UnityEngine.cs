@@ -403,7 +403,7 @@ namespace UnityEngine
 		{
 			Rect s = ToScreen(position);
 			if (s.x < Screen.width && s.y < Screen.height && s.x + s.width > 0 && s.y + s.height > 0)
-				Host.drawn.Add(kind + " " + s + " \"" + text + "\"" + (value == null ? "" : " " + value) + (enabled ? "" : " disabled"));
+				Host.drawn.Add(kind + " " + s + " \"" + text.Replace("\n", "\\n") + "\"" + (value == null ? "" : " " + value) + (enabled ? "" : " disabled"));
 			at = click == null ? Vector2.zero : new Vector2((click.Value.x - s.x) / s.width, (click.Value.y - s.y) / s.height);
 			if (click == null || !enabled || kind == "Label" || kind == "Box" || kind == "Texture" || kind == "ScrollView") return false;
 			if (!s.Contains(click.Value) || clips.Any(c => !c.Contains(click.Value))) return false;

@@ -6,7 +6,6 @@ public class InstructionsTests : Play
 	[Fact]
 	public void ShowsTheLanguagesInstructionsInAScrollView()
 	{
-		GUISettingss.defaultLanguage = 0;
 		Start("Instructions");
 		Assert.StartsWith("ScrollView", Host.drawn[0]);
 		Assert.Contains("Press M for a massé shot", Host.drawn[1]);

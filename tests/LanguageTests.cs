@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class LanguageTests : Play
@@ -9,5 +10,25 @@ public class LanguageTests : Play
 		Assert.True(LanguageManager.allDone);
 		Assert.Equal("Show Trajectories", LanguageManager.GetText("SettingsShowTrajectories"));
 		Assert.Equal("No such key", LanguageManager.GetText("No such key"));
+	}
+}
+
+public class FlagTests : Play
+{
+	[Fact]
+	public void FlagsLoadTheirLanguageAndRenameTheDefaultPlayers()
+	{
+		GUISettingss.player1 = "Player 1";
+		Start("Settings");
+		Run("click 370 690", "frames 3");
+		Assert.True(Shows("Modo de juego"));
+		Assert.Equal("Jugador 1", GUISettingss.player1);
+		Run("click 910 690", "frames 3");
+		Assert.Equal("١ ﺐﻋﻼﻟا", GUISettingss.player1);
+		Run("load Instructions");
+		Assert.Equal(TextAnchor.UpperRight, Host.Find<GUIInstructions>().CustomTextBox.alignment);
+		PlayerPrefs.SetInt("Language", 2);
+		Start("Intro");
+		Assert.Equal("German", LanguageManager.langNames[LanguageManager.loadedLang]);
 	}
 }
