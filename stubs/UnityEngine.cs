@@ -183,7 +183,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { string v = Get(key); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue) { return Get(key) ?? defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetString(string key, string value) { Set(key, value); }
 	}
 
 	public class WWWForm
@@ -342,7 +341,7 @@ namespace UnityEngine
 		public GUIStyle label = new GUIStyle();
 	}
 
-	public enum EventType { Repaint, MouseDown, ScrollWheel, Used }
+	public enum EventType { Repaint, MouseDown, ScrollWheel }
 
 	public class Event
 	{

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -6,10 +7,7 @@ public class IntroTests : Play
 	[Fact]
 	public void RestoresTheSettingsCountsTheRunAndLoadsTheSavedGame()
 	{
-		PlayerPrefs.SetInt("Game", 4);
-		PlayerPrefs.SetInt("Mode", 2);
-		PlayerPrefs.SetInt("Runs", 3);
-		PlayerPrefs.SetString("Player1", "Ann");
+		File.WriteAllText("PlayerPrefs.txt", "Game=4\nMode=2\nRuns=3\nPlayer1=Ann\n");
 		Start("Intro");
 		Until(() => Host.scene != "Intro");
 		Assert.Equal("Game_Snooker", Host.scene);
@@ -22,15 +20,17 @@ public class IntroTests : Play
 	[InlineData(AppStore.Generic, "", "")]
 	[InlineData(AppStore.Generic, "someone@example.com", "The email or the key code is not correct.")]
 	[InlineData(AppStore.Steam, "someone@example.com", "")]
+	[InlineData(AppStore.TresDm, "", "")]
 	public void TheLicenceStaysLockedWithoutAPaidKey(AppStore store, string email, string message)
 	{
-		PlayerPrefs.SetString("Email", email);
-		PlayerPrefs.SetString("KeyCode", "0000");
+		File.WriteAllText("PlayerPrefs.txt", "Email=" + email + "\nKeyCode=0000\n");
 		Host.Start("Intro");
 		Host.Find<PlayIntroSound>().appStore = store;
 		Host.Frame();
 		Until(() => PlayIntroSound.allchecks);
 		Assert.True(Shows(message));
 		Assert.False(GUIAbout.unlocked);
+		Run("frames 1");
+		Assert.Equal(store == AppStore.TresDm ? "About" : "Game_9Ball", Host.scene);
 	}
 }

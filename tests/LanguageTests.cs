@@ -27,7 +27,7 @@ public class FlagTests : Play
 		Assert.Equal("١ ﺐﻋﻼﻟا", GUISettingss.player1);
 		Run("load Instructions");
 		Assert.Equal(TextAnchor.UpperRight, Host.Find<GUIInstructions>().CustomTextBox.alignment);
-		PlayerPrefs.SetInt("Language", 2);
+		System.IO.File.WriteAllText("PlayerPrefs.txt", "Language=2\n");
 		Start("Intro");
 		Assert.Equal("German", LanguageManager.langNames[LanguageManager.loadedLang]);
 	}

@@ -30,7 +30,7 @@ public class OnlineTests : Play, System.IDisposable
 
 	public void Dispose()
 	{
-		GUIQuabetix.loggedin = false;
+		GUIQuabetix.loggedin = GUISettingss.disabled = false;
 		server.Close();
 	}
 
