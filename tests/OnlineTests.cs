@@ -59,13 +59,13 @@ public class OnlineTests : Play, System.IDisposable
 		Until(() => GUIQuabetix.friendslist.Contains("bob"));
 		Assert.Equal("Online", GUIQuabetix.statuslist[0]);
 		Click("Invite");
-		Assert.Contains("Billiards Invitation from alice to bob Snooker", Bob(""));
+		Until(() => Bob("").Contains("Billiards Invitation from alice to bob Snooker"));
 		Bob("Billiards Invitation denied from bob to alice");
 		Until(() => GUIQuabetix.invited == "");
 		Bob("Billiards Invitation from bob to alice 8Ball");
 		Until(() => Shows("bob: 8-Ball?"));
 		Click("No");
-		Assert.Contains("Billiards Invitation denied from alice to bob", Bob(""));
+		Until(() => Bob("").Contains("Billiards Invitation denied from alice to bob"));
 		Bob("Billiards Invitation from bob to alice Snooker");
 		Until(() => GUIQuabetix.invitedby == "bob");
 		Bob("Billiards Invitation cancelled from bob to alice");
@@ -96,5 +96,22 @@ public class OnlineTests : Play, System.IDisposable
 		Until(() => !GUIQuabetix.loggedin);
 		Assert.Contains("Game terminated by bob", GUINavegation.chatLog);
 		Assert.DoesNotContain("#alice*", Bob(""));
+	}
+
+	[Fact]
+	public void RoomErrorsGoToTheChatAndAMissingOpponentDisconnects()
+	{
+		string room = GUIQuabetix.servername;
+		GUIQuabetix.userid = Post("login.php", "blab_name", "alice", "blab_pass", "a");
+		GUIQuabetix.servername = "http://127.0.0.1:1/";
+		GUIQuabetix.opponent = "carol";
+		GUIQuabetix.loggedin = true;
+		GUISettingss.selectionMode = 2;
+		GUINavegation.gamestate = "RESTART";
+		Start("Game_Snooker");
+		Until(() => GUINavegation.chatLog.Contains("Game Room Error"));
+		GUIQuabetix.servername = room;
+		Until(() => !GUIQuabetix.loggedin, 15);
+		Assert.Contains("carol is not online", GUINavegation.chatLog);
 	}
 }

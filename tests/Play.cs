@@ -40,6 +40,7 @@ public abstract class Play
 	protected static void Until(Func<bool> done, float seconds = 10)
 	{
 		for (float end = Time.time + seconds; !done() && Time.time < end;) Host.Frame();
+		Assert.True(done());
 	}
 
 	protected static bool Shows(string text)

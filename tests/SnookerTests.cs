@@ -22,7 +22,7 @@ public class SnookerTests : Play
 	[Fact]
 	public void MasseByKeyAndTouchAndTheBigSpinBall()
 	{
-		Ball_Spin_Snooker.Masse = false;
+		Ball_Spin_Snooker.Masse = GUINavegation.showchat = false;
 		Start("Game_Snooker");
 		Ball_Spin_Snooker spin = Host.Find<Ball_Spin_Snooker>();
 		Run("key m");
