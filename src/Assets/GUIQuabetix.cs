@@ -8,7 +8,7 @@ public class GUIQuabetix : MonoBehaviour {
 	[System.NonSerialized]
 	static public GUIQuabetix instance;
 	[System.NonSerialized]
-	static public string servername = "http://www.cuesports.example/Quabetix/";
+	static public string servername = "https://www.cuesports.example/Quabetix/";
 	[System.NonSerialized]
 	static public string protocol = "Billiards";
 	[System.NonSerialized]
