@@ -31,7 +31,7 @@ public static class Scenes
 		}
 		if (name == "Settings")
 		{
-			Fill(scene.AddComponent<GUISettingss>());
+			Fill(scene.AddComponent<GUISettings>());
 			scene.AddComponent<GUIQuabetix>();
 			scene.AddComponent<LanguageManager>();
 		}
@@ -72,7 +72,7 @@ public static class Program
 	static object Print(string path)
 	{
 		string[] names = path.Split('.');
-		Type type = typeof(GUISettingss).Assembly.GetType(names[0]) ?? typeof(Host).Assembly.GetType("UnityEngine." + names[0]);
+		Type type = typeof(GUISettings).Assembly.GetType(names[0]) ?? typeof(Host).Assembly.GetType("UnityEngine." + names[0]);
 		MemberInfo first = type.GetMember(names[1]).First();
 		bool isStatic = first is FieldInfo ? ((FieldInfo)first).IsStatic : ((PropertyInfo)first).GetMethod.IsStatic;
 		object value = isStatic ? null : Host.Find(type);

@@ -11,8 +11,8 @@ public class IntroTests : Play
 		Start("Intro");
 		Until(() => Host.scene != "Intro");
 		Assert.Equal("Game_Snooker", Host.scene);
-		Assert.Equal(1, GUISettingss.selectionMode);
-		Assert.Equal("Ann", GUISettingss.player1);
+		Assert.Equal(1, GUISettings.selectionMode);
+		Assert.Equal("Ann", GUISettings.player1);
 		Assert.Equal(4, PlayerPrefs.GetInt("Runs", 0));
 	}
 

@@ -18,13 +18,13 @@ public class FlagTests : Play
 	[Fact]
 	public void FlagsLoadTheirLanguageAndRenameTheDefaultPlayers()
 	{
-		GUISettingss.player1 = "Player 1";
+		GUISettings.player1 = "Player 1";
 		Start("Settings");
 		Run("click 370 690", "frames 3");
 		Assert.True(Shows("Modo de juego"));
-		Assert.Equal("Jugador 1", GUISettingss.player1);
+		Assert.Equal("Jugador 1", GUISettings.player1);
 		Run("click 910 690", "frames 3");
-		Assert.Equal("١ ﺐﻋﻼﻟا", GUISettingss.player1);
+		Assert.Equal("١ ﺐﻋﻼﻟا", GUISettings.player1);
 		Run("load Instructions");
 		Assert.Equal(TextAnchor.UpperRight, Host.Find<GUIInstructions>().CustomTextBox.alignment);
 		System.IO.File.WriteAllText("PlayerPrefs.txt", "Language=2\n");

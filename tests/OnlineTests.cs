@@ -23,14 +23,14 @@ public class OnlineTests : Play, System.IDisposable
 		GUIQuabetix.servername = "http://127.0.0.1:" + port + "/";
 		GUIQuabetix.username = "alice";
 		GUIQuabetix.invited = GUIQuabetix.invitedby = GUIQuabetix.lastID = GUINavegation.chatLog = "";
-		GUISettingss.selectionGame = 4;
+		GUISettings.selectionGame = 4;
 		bob = Post("login.php", "blab_name", "bob", "blab_pass", "b");
 		Bob("");
 	}
 
 	public void Dispose()
 	{
-		GUIQuabetix.loggedin = GUISettingss.disabled = false;
+		GUIQuabetix.loggedin = GUISettings.disabled = false;
 		server.Close();
 	}
 
@@ -74,7 +74,7 @@ public class OnlineTests : Play, System.IDisposable
 		Click("Invite");
 		Bob("Billiards Invitation accepted from bob to alice");
 		Until(() => Host.scene == "Game_Snooker");
-		Assert.Equal(1, GUISettingss.myturn);
+		Assert.Equal(1, GUISettings.myturn);
 		Assert.Equal("bob", GUIQuabetix.opponent);
 	}
 
@@ -84,7 +84,7 @@ public class OnlineTests : Play, System.IDisposable
 		GUIQuabetix.userid = Post("login.php", "blab_name", "alice", "blab_pass", "a");
 		GUIQuabetix.opponent = "bob";
 		GUIQuabetix.loggedin = true;
-		GUISettingss.selectionMode = 2;
+		GUISettings.selectionMode = 2;
 		GUINavegation.gamestate = "RESTART";
 		Start("Game_Snooker");
 		Run("wait 1");
@@ -106,7 +106,7 @@ public class OnlineTests : Play, System.IDisposable
 		GUIQuabetix.servername = "http://127.0.0.1:1/";
 		GUIQuabetix.opponent = "carol";
 		GUIQuabetix.loggedin = true;
-		GUISettingss.selectionMode = 2;
+		GUISettings.selectionMode = 2;
 		GUINavegation.gamestate = "RESTART";
 		Start("Game_Snooker");
 		Until(() => GUINavegation.chatLog.Contains("Game Room Error"));

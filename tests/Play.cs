@@ -14,7 +14,7 @@ public abstract class Play
 	{
 		Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
 		Host.build = Scenes.Build;
-		GUISettingss.defaultLanguage = 0;
+		GUISettings.defaultLanguage = 0;
 	}
 
 	protected static void Start(string scene)

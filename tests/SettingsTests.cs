@@ -8,13 +8,13 @@ public class SettingsTests : Play
 	[Fact]
 	public void TableButtonCyclesTheFiveTables()
 	{
-		GUISettingss.selectTable = 0;
+		GUISettings.selectTable = 0;
 		Start("Settings");
 		Run("key left", "frames 15");
 		for (int i = 1; i <= 5; i++)
 		{
 			Click("Table");
-			Assert.Equal(i % 5, GUISettingss.selectTable);
+			Assert.Equal(i % 5, GUISettings.selectTable);
 		}
 	}
 
@@ -37,25 +37,25 @@ public class SettingsTests : Play
 	[Fact]
 	public void PlayModeChoicesAndTheRestartFlag()
 	{
-		GUISettingss.selectionGame = 0;
-		GUISettingss.selectionMode = 0;
-		GUISettingss.computer = true;
+		GUISettings.selectionGame = 0;
+		GUISettings.selectionMode = 0;
+		GUISettings.computer = true;
 		GUINavegation.gamestate = "";
 		Start("Settings");
 		Click("Snooker");
-		Assert.Equal(4, GUISettingss.selectionGame);
+		Assert.Equal(4, GUISettings.selectionGame);
 		Assert.Equal("RESTART", GUINavegation.gamestate);
 		Click("Match");
-		Assert.Equal(1, GUISettingss.selectionMode);
-		Assert.Equal("Computer", GUISettingss.player2);
+		Assert.Equal(1, GUISettings.selectionMode);
+		Assert.Equal("Computer", GUISettings.player2);
 		Click(" Show Trajectories");
-		Assert.False(GUISettingss.trajectories);
+		Assert.False(GUISettings.trajectories);
 		Click("Computer Opponent");
 		Run("frames 2");
-		Assert.Equal("Player 2", GUISettingss.player2);
+		Assert.Equal("Player 2", GUISettings.player2);
 		Click("Player 2");
 		Run("type Ann");
-		Assert.Equal("Player 2Ann", GUISettingss.player2);
+		Assert.Equal("Player 2Ann", GUISettings.player2);
 	}
 
 	[Fact]

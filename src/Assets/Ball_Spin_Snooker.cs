@@ -130,7 +130,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 			redballs=true;
 			allredsin=false;
 			allballsin=false;
-			if((GUISettingss.selectionMode==2)&&(GUIQuabetix.loggedin)){
+			if((GUISettings.selectionMode==2)&&(GUIQuabetix.loggedin)){
 				StartCoroutine(Beacon());
 			}
 		}
@@ -148,7 +148,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 		}
 		AllStopped();
 		if(playsound){
-			GetComponent<AudioSource>().volume=GUISettingss.volumeFX;
+			GetComponent<AudioSource>().volume=GUISettings.volumeFX;
 			GetComponent<AudioSource>().Play();
 			playsound=false;
 		}
@@ -212,7 +212,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 			float distance;
 			distance=touchDistance(Input.mousePosition,transform.position);
 			if(distance<.2){
-				if((GUISettingss.selectionMode<2)||(GUISettingss.selectionMode==2&&GUISettingss.myturn==GUINavegation.currentplayer)){
+				if((GUISettings.selectionMode<2)||(GUISettings.selectionMode==2&&GUISettings.myturn==GUINavegation.currentplayer)){
 					if(!(bigSpinBall.active)&&!(CameraControl.whitegrabbed)){
 						bigSpinBall.active=true;
 						bigSpinDot.active=true;
@@ -333,7 +333,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 						yield return new WaitForSeconds((float)2);
 						StartCoroutine(Logout());
 						GUINavegation.showchat = false;
-						GUISettingss.selectionMode = 0;
+						GUISettings.selectionMode = 0;
 					}
 				} else {
 					disconncounter = 0;
@@ -364,7 +364,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 						yield return new WaitForSeconds((float)2);
 						StartCoroutine(Logout());
 						GUINavegation.showchat = false;
-						GUISettingss.selectionMode = 0;
+						GUISettings.selectionMode = 0;
 					}
 					if (to == GUIQuabetix.opponent && content.IndexOf(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Send Message from ", GUIQuabetix.opponent), " to "), GUIQuabetix.username)) > -1) {
 						GUINavegation.chatLog = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(GUINavegation.chatLog, "\n"), Boo.Lang.Runtime.RuntimeServices.op_Addition(GUIQuabetix.opponent, "        ").Substring(0, 8)), ": "), content.Substring(content.IndexOf(":") + 1));
@@ -381,7 +381,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 		if (!(System.String.IsNullOrEmpty(hs_out.error))) {
 			print(Boo.Lang.Runtime.RuntimeServices.op_Addition("Error: ", hs_out.error));
 		}
-		GUISettingss.disabled = false;
+		GUISettings.disabled = false;
 		GUIQuabetix.loggedin = false;
 	}
 

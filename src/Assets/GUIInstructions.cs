@@ -27,16 +27,16 @@ public void OnGUI ()
 {
 maxwidth=Screen.width;
 maxheight=Screen.height;
-if(Screen.width<GUISettingss.widthLimit || PlayIntroSound.isMobile)
+if(Screen.width<GUISettings.widthLimit || PlayIntroSound.isMobile)
 {
-GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, new Vector3(0, 1, 0)),  new Vector3(1.0f*Screen.width/GUISettingss.widthLimit, 1.0f*Screen.width/GUISettingss.widthLimit, 1));
- maxwidth=GUISettingss.widthLimit;
- maxheight=(GUISettingss.widthLimit*Screen.height)/(Screen.width);
+GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, new Vector3(0, 1, 0)),  new Vector3(1.0f*Screen.width/GUISettings.widthLimit, 1.0f*Screen.width/GUISettings.widthLimit, 1));
+ maxwidth=GUISettings.widthLimit;
+ maxheight=(GUISettings.widthLimit*Screen.height)/(Screen.width);
 }
 instructions=translations;
 GUI.skin = skinrest;
 scrollViewVector = GUI.BeginScrollView(new Rect((maxwidth /2)-500,(maxheight/2)-220,1000,440), scrollViewVector, new Rect(0, 0,950, textheight)); 
-if(GUISettingss.defaultLanguage==10) CustomTextBox.alignment=TextAnchor.UpperRight;
+if(GUISettings.defaultLanguage==10) CustomTextBox.alignment=TextAnchor.UpperRight;
 else CustomTextBox.alignment=TextAnchor.UpperLeft;
 GUI.Label(new Rect(0,0,950, textheight), instructions,CustomTextBox);
 GUI.EndScrollView(); 

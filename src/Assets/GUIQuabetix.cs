@@ -12,7 +12,7 @@ public class GUIQuabetix : MonoBehaviour {
 	[System.NonSerialized]
 	static public string protocol = "Billiards";
 	[System.NonSerialized]
-	static public string[] Games = GUISettingss.Game;
+	static public string[] Games = GUISettings.Game;
 	[System.NonSerialized]
 	static public string username = string.Empty, password = string.Empty, userid = string.Empty, status = string.Empty, lastID = string.Empty;
 	[System.NonSerialized]
@@ -58,7 +58,7 @@ public class GUIQuabetix : MonoBehaviour {
 			status = string.Empty;
 			errorstring = string.Empty;
 			loggedin = true;
-			GUISettingss.disabled = true;
+			GUISettings.disabled = true;
 			StartCoroutine(Lobby());
 		}
 	}
@@ -125,16 +125,16 @@ public class GUIQuabetix : MonoBehaviour {
 	public void Invite (){
 		if(selectfriend < 0 || selectfriend >= friendslist.Length) return;
 		invited = friendslist[selectfriend];
-		msgstring = LanguageManager.GetText("SettingsInvite") + ": " + invited + "\n" + LanguageManager.GetText("Settings" + Games[GUISettingss.selectionGame]);
-		StartCoroutine(SendMsg(protocol + " Invitation from " + username + " to " + invited + " " + Games[GUISettingss.selectionGame]));
+		msgstring = LanguageManager.GetText("SettingsInvite") + ": " + invited + "\n" + LanguageManager.GetText("Settings" + Games[GUISettings.selectionGame]);
+		StartCoroutine(SendMsg(protocol + " Invitation from " + username + " to " + invited + " " + Games[GUISettings.selectionGame]));
 	}
 
 	// Player 1 is the one who invited, player 2 the one invited.
 	public IEnumerator Gotoplay (int turn){
-		GUISettingss.myturn = turn;
+		GUISettings.myturn = turn;
 		status = "Playing ";
 		GUINavegation.gamestate = "RESTART";
-		Application.LoadLevel(GUISettingss.GameScene[GUISettingss.selectionGame]);
+		Application.LoadLevel(GUISettings.GameScene[GUISettings.selectionGame]);
 		yield break;
 	}
 
@@ -143,7 +143,7 @@ public class GUIQuabetix : MonoBehaviour {
 		yield return hs_out;
 		if(!string.IsNullOrEmpty(hs_out.error)) errorstring = hs_out.error;
 		loggedin = false;
-		GUISettingss.disabled = false;
+		GUISettings.disabled = false;
 	}
 
 	public IEnumerator SendMsg (string msg){

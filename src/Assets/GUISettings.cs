@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 [System.Serializable]
-public class GUISettingss : MonoBehaviour {
+public class GUISettings : MonoBehaviour {
 
 	[System.NonSerialized]
 	static public float volumeBG;

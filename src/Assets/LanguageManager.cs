@@ -16,7 +16,7 @@ public class LanguageManager : MonoBehaviour {
 	static Dictionary<string, string> texts = new Dictionary<string, string>();
 
 	void Start (){
-		StartCoroutine(LoadLanguage(GUISettingss.defaultLanguage));
+		StartCoroutine(LoadLanguage(GUISettings.defaultLanguage));
 	}
 
 	// Reads the language's file: one "key=value" a line, "\n" for a new line.

@@ -99,30 +99,30 @@ public class PlayIntroSound : MonoBehaviour
 		GUIAbout.coincharged = false;
 		PlayIntroSound.theemail = System.String.Empty;
 		PlayIntroSound.thecode = System.String.Empty;
-		GUISettingss.volumeFX = PlayerPrefs.GetFloat("VolumeFX", 1.0f);
-		GUISettingss.volumeBG = PlayerPrefs.GetFloat("VolumeBG", 0.5f);
-		GUISettingss.volumeNT = PlayerPrefs.GetFloat("VolumeNT", 1.0f);
-		GUISettingss.selectionGame = PlayerPrefs.GetInt("Game", 0);
-		GUISettingss.selectionMode = PlayerPrefs.GetInt("Mode", 0);
-		if ( GUISettingss.selectionMode == 2 )
+		GUISettings.volumeFX = PlayerPrefs.GetFloat("VolumeFX", 1.0f);
+		GUISettings.volumeBG = PlayerPrefs.GetFloat("VolumeBG", 0.5f);
+		GUISettings.volumeNT = PlayerPrefs.GetFloat("VolumeNT", 1.0f);
+		GUISettings.selectionGame = PlayerPrefs.GetInt("Game", 0);
+		GUISettings.selectionMode = PlayerPrefs.GetInt("Mode", 0);
+		if ( GUISettings.selectionMode == 2 )
 		{
-			GUISettingss.selectionMode = 1;
+			GUISettings.selectionMode = 1;
 		}
-		GUISettingss.selectTable = PlayerPrefs.GetInt("Table", 0);
-		GUISettingss.selectColor = PlayerPrefs.GetInt("Color", 0);
-		GUISettingss.player1 = PlayerPrefs.GetString("Player1", LanguageManager.GetText("Player 1"));
-		GUISettingss.player2 = PlayerPrefs.GetString("Player2", LanguageManager.GetText("Player 2"));
-		GUISettingss.shootline = PlayerPrefs.GetFloat("ShootLine", 0.5f);
+		GUISettings.selectTable = PlayerPrefs.GetInt("Table", 0);
+		GUISettings.selectColor = PlayerPrefs.GetInt("Color", 0);
+		GUISettings.player1 = PlayerPrefs.GetString("Player1", LanguageManager.GetText("Player 1"));
+		GUISettings.player2 = PlayerPrefs.GetString("Player2", LanguageManager.GetText("Player 2"));
+		GUISettings.shootline = PlayerPrefs.GetFloat("ShootLine", 0.5f);
 		GUIQuabetix.username = PlayerPrefs.GetString("Username", System.String.Empty);
 		GUIQuabetix.password = PlayerPrefs.GetString("Password", System.String.Empty);
-		GUISettingss.reflective = (PlayerPrefs.GetInt("Reflections", 1) == 1);
-		GUISettingss.effects = (PlayerPrefs.GetInt("Effects", 1) == 1);
-		GUISettingss.computer = (PlayerPrefs.GetInt("ComputerPlayer", 1) == 1);
-		GUISettingss.trajectories = (PlayerPrefs.GetInt("Trajectories", 1) == 1);
-		GUISettingss.customColor.r = PlayerPrefs.GetFloat("CustomColorR", 0.5f);
-		GUISettingss.customColor.g = PlayerPrefs.GetFloat("CustomColorG", 0.5f);
-		GUISettingss.customColor.b = PlayerPrefs.GetFloat("CustomColorB", 0.5f);
-		GUISettingss.customColor.a = 1.0f;
+		GUISettings.reflective = (PlayerPrefs.GetInt("Reflections", 1) == 1);
+		GUISettings.effects = (PlayerPrefs.GetInt("Effects", 1) == 1);
+		GUISettings.computer = (PlayerPrefs.GetInt("ComputerPlayer", 1) == 1);
+		GUISettings.trajectories = (PlayerPrefs.GetInt("Trajectories", 1) == 1);
+		GUISettings.customColor.r = PlayerPrefs.GetFloat("CustomColorR", 0.5f);
+		GUISettings.customColor.g = PlayerPrefs.GetFloat("CustomColorG", 0.5f);
+		GUISettings.customColor.b = PlayerPrefs.GetFloat("CustomColorB", 0.5f);
+		GUISettings.customColor.a = 1.0f;
 		Analytiks.runs = PlayerPrefs.GetInt("Runs", 0);
 		Analytiks.runs++;
 		PlayerPrefs.SetInt("Runs", Analytiks.runs);
@@ -140,16 +140,16 @@ public class PlayIntroSound : MonoBehaviour
 				ix = i;
 			}
 		}
-		GUISettingss.defaultLanguage = PlayerPrefs.GetInt("Language", ix);
+		GUISettings.defaultLanguage = PlayerPrefs.GetInt("Language", ix);
 		System.String defaultr = "Arabic,1\nChinese,1\nEnglish,1\nFrench,1\nGerman,1\nHindi,1\nItalian,1\nJapanese,1\nKorean,1\nPortuguese,1\nRussian,1\nSpanish,1";
-		GUISettingss.langsVersions = PlayerPrefs.GetString("LangVersions", defaultr);
-		if ( GUISettingss.langsVersions.Length < 50 )
+		GUISettings.langsVersions = PlayerPrefs.GetString("LangVersions", defaultr);
+		if ( GUISettings.langsVersions.Length < 50 )
 		{
-			GUISettingss.langsVersions = defaultr;
+			GUISettings.langsVersions = defaultr;
 		}
-		if ( GUISettingss.langsVersions == null )
+		if ( GUISettings.langsVersions == null )
 		{
-			GUISettingss.langsVersions = defaultr;
+			GUISettings.langsVersions = defaultr;
 		}
 		if ( appStore == AppStore.Unlocked )
 		{
@@ -440,11 +440,11 @@ public class PlayIntroSound : MonoBehaviour
 	{
 		int ax = Screen.width;
 		int ay = Screen.height;
-		if ( Screen.width < GUISettingss.widthLimit )
+		if ( Screen.width < GUISettings.widthLimit )
 		{
-			GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, Vector3.up), new Vector3(1.0f * Screen.width / GUISettingss.widthLimit, 1.0f * Screen.width / GUISettingss.widthLimit, 1));
-			ax = GUISettingss.widthLimit;
-			ay = GUISettingss.widthLimit * Screen.height / Screen.width;
+			GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, Vector3.up), new Vector3(1.0f * Screen.width / GUISettings.widthLimit, 1.0f * Screen.width / GUISettings.widthLimit, 1));
+			ax = GUISettings.widthLimit;
+			ay = GUISettings.widthLimit * Screen.height / Screen.width;
 		}
 		GUI.skin = skinrest;
 		GUI.skin.label.alignment = TextAnchor.UpperCenter;
@@ -487,23 +487,23 @@ public class PlayIntroSound : MonoBehaviour
 			}
 			else
 			{
-				if ( GUISettingss.selectionGame == 0 )
+				if ( GUISettings.selectionGame == 0 )
 				{
 					Application.LoadLevel("Game_9Ball");
 				}
-				if ( GUISettingss.selectionGame == 1 )
+				if ( GUISettings.selectionGame == 1 )
 				{
 					Application.LoadLevel("Game_8Ball");
 				}
-				if ( GUISettingss.selectionGame == 2 )
+				if ( GUISettings.selectionGame == 2 )
 				{
 					Application.LoadLevel("Game_3Balls");
 				}
-				if ( GUISettingss.selectionGame == 3 )
+				if ( GUISettings.selectionGame == 3 )
 				{
 					Application.LoadLevel("Game_Straight");
 				}
-				if ( GUISettingss.selectionGame == 4 )
+				if ( GUISettings.selectionGame == 4 )
 				{
 					Application.LoadLevel("Game_Snooker");
 				}
@@ -530,23 +530,23 @@ public class PlayIntroSound : MonoBehaviour
 			}
 			else
 			{
-				if ( GUISettingss.selectionGame == 0 )
+				if ( GUISettings.selectionGame == 0 )
 				{
 					Application.LoadLevel("Game_9Ball");
 				}
-				if ( GUISettingss.selectionGame == 1 )
+				if ( GUISettings.selectionGame == 1 )
 				{
 					Application.LoadLevel("Game_8Ball");
 				}
-				if ( GUISettingss.selectionGame == 2 )
+				if ( GUISettings.selectionGame == 2 )
 				{
 					Application.LoadLevel("Game_3Balls");
 				}
-				if ( GUISettingss.selectionGame == 3 )
+				if ( GUISettings.selectionGame == 3 )
 				{
 					Application.LoadLevel("Game_Straight");
 				}
-				if ( GUISettingss.selectionGame == 4 )
+				if ( GUISettings.selectionGame == 4 )
 				{
 					Application.LoadLevel("Game_Snooker");
 				}
