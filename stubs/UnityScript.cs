@@ -1,17 +1,7 @@
 // Stand-in for the UnityScript runtime (Boo.Lang, UnityScript.Lang): a small working replacement of the members the scripts call.
-using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
-		public static object Coerce(object value, Type toType) { return Convert.ChangeType(value, toType, CultureInfo.InvariantCulture); }
-	}
-}
 
 namespace Boo.Lang
 {
@@ -39,11 +29,6 @@ namespace UnityScript.Lang
 		public void Push(object value) { items.Add(value); }
 		public int length { get { return items.Count; } }
 		public object this[int index] { get { return items[index]; } set { items[index] = value; } }
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(string s) { return s.Length; }
 	}
 
 	public static class UnityBuiltins

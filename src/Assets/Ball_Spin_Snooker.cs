@@ -276,15 +276,15 @@ public class Ball_Spin_Snooker : MonoBehaviour
 		{
 			WWWForm form = new WWWForm();
 			form.AddField("ajx_user", GUIQuabetix.userid);
-			form.AddField("ajx_name", Boo.Lang.Runtime.RuntimeServices.op_Addition(GUIQuabetix.status, GUIQuabetix.username));
+			form.AddField("ajx_name", GUIQuabetix.status + GUIQuabetix.username);
 			form.AddField("ajx_last", GUIQuabetix.lastID);
 			form.AddField("ajx_zone", 0);
 			form.AddField("rnd", 36843314);
-			WWW hs_get = new WWW(Boo.Lang.Runtime.RuntimeServices.op_Addition(GUIQuabetix.servername, "aroom.php"), form);
+			WWW hs_get = new WWW(GUIQuabetix.servername + "aroom.php", form);
 			yield return hs_get;
 			if (!(System.String.IsNullOrEmpty(hs_get.error))) {
-				GUINavegation.chatLog = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(GUINavegation.chatLog, "\nGame Room Error: "), hs_get.error);
-				GUINavegation.chatLog = Boo.Lang.Runtime.RuntimeServices.op_Addition(GUINavegation.chatLog, "\nYou may experience problems");
+				GUINavegation.chatLog = GUINavegation.chatLog + "\nGame Room Error: " + hs_get.error;
+				GUINavegation.chatLog = GUINavegation.chatLog + "\nYou may experience problems";
 				GUINavegation.showchat = true;
 				yield return new WaitForSeconds((float)2);
 			} else {
@@ -293,11 +293,11 @@ public class Ball_Spin_Snooker : MonoBehaviour
 				GUIQuabetix.lastID = texto.Substring(0, texto.IndexOf("^"));
 				texto = texto.Substring(texto.IndexOf("^") + 1);
 				string peoplelist;
-				peoplelist = Boo.Lang.Runtime.RuntimeServices.op_Addition(texto.Substring(0, texto.IndexOf("^")), "|");
-				texto = Boo.Lang.Runtime.RuntimeServices.op_Addition(texto.Substring(texto.IndexOf("^") + 1), "|");
+				peoplelist = texto.Substring(0, texto.IndexOf("^")) + "|";
+				texto = texto.Substring(texto.IndexOf("^") + 1) + "|";
 				UnityScript.Lang.Array people;
 				people = new UnityScript.Lang.Array();
-				while (UnityScript.Lang.Extensions.get_length(texto) > 1) {
+				while (texto.Length > 1) {
 					if (!(texto.Substring(0, texto.IndexOf("*")).ToLower().IndexOf("quabetix") >= 0)) {
 						people.Push(texto.Substring(0, texto.IndexOf("*")));
 					}
@@ -313,11 +313,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 					name = System.String.Empty;
 					nid = System.String.Empty;
 					for (i = 0; i < people.length; i++) {
-						object iterator2 = people[i];
-						if (!(iterator2 is string)) {
-							iterator2 = Boo.Lang.Runtime.RuntimeServices.Coerce(iterator2, typeof(string));
-						}
-						str = ((string)iterator2);
+						str = (string)people[i];
 						nid = str.Substring(0, str.IndexOf("#"));
 						name = str.Substring(str.IndexOf("#") + 1);
 						if (GUIQuabetix.opponent == name) {
@@ -328,7 +324,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 				if (!(isininlist)) {
 					disconncounter = disconncounter + 1;
 					if (disconncounter > 3) {
-						GUINavegation.chatLog = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(GUINavegation.chatLog, "\n"), GUIQuabetix.opponent), " is not online. Disconnecting...");
+						GUINavegation.chatLog = GUINavegation.chatLog + "\n" + GUIQuabetix.opponent + " is not online. Disconnecting...";
 						GUINavegation.showchat = true;
 						yield return new WaitForSeconds((float)2);
 						StartCoroutine(Logout());
@@ -338,7 +334,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 				} else {
 					disconncounter = 0;
 				}
-				while (UnityScript.Lang.Extensions.get_length(peoplelist) > 1) {
+				while (peoplelist.Length > 1) {
 					string sender;
 					sender = peoplelist.Substring(0, peoplelist.IndexOf("*"));
 					peoplelist = peoplelist.Substring(peoplelist.IndexOf("*") + 1);
@@ -350,15 +346,15 @@ public class Ball_Spin_Snooker : MonoBehaviour
 					peoplelist = peoplelist.Substring(peoplelist.IndexOf("|") + 1);
 					string[] acontent;
 					acontent = content.Split(new System.Char[] {' '});
-					if (to == GUIQuabetix.opponent && content.IndexOf(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Ball position from ", GUIQuabetix.opponent), " to "), GUIQuabetix.username)) > -1 && acontent.Length > 16) {
+					if (to == GUIQuabetix.opponent && content.IndexOf("Ball position from " + GUIQuabetix.opponent + " to " + GUIQuabetix.username) > -1 && acontent.Length > 16) {
 						int ballindex = UnityScript.Lang.UnityBuiltins.parseInt(acontent[7]);
 						if (ballindex >= 0 && ballindex < Balls.Length) {
 							Balls[ballindex].transform.position = new Vector3(UnityScript.Lang.UnityBuiltins.parseFloat(acontent[9]), UnityScript.Lang.UnityBuiltins.parseFloat(acontent[10]), UnityScript.Lang.UnityBuiltins.parseFloat(acontent[11]));
 							Balls[ballindex].transform.rotation = new Quaternion(UnityScript.Lang.UnityBuiltins.parseFloat(acontent[13]), UnityScript.Lang.UnityBuiltins.parseFloat(acontent[14]), UnityScript.Lang.UnityBuiltins.parseFloat(acontent[15]), UnityScript.Lang.UnityBuiltins.parseFloat(acontent[16]));
 						}
 					}
-					if (to == GUIQuabetix.opponent && content.IndexOf(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Stop Game from ", GUIQuabetix.opponent), " to "), GUIQuabetix.username)) > -1) {
-						GUINavegation.chatLog = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(GUINavegation.chatLog, "\nGame terminated by "), GUIQuabetix.opponent), " \nDisconnecting...");
+					if (to == GUIQuabetix.opponent && content.IndexOf("Stop Game from " + GUIQuabetix.opponent + " to " + GUIQuabetix.username) > -1) {
+						GUINavegation.chatLog = GUINavegation.chatLog + "\nGame terminated by " + GUIQuabetix.opponent + " \nDisconnecting...";
 						GUINavegation.messagenabler = false;
 						GUINavegation.showchat = true;
 						yield return new WaitForSeconds((float)2);
@@ -366,8 +362,8 @@ public class Ball_Spin_Snooker : MonoBehaviour
 						GUINavegation.showchat = false;
 						GUISettings.selectionMode = 0;
 					}
-					if (to == GUIQuabetix.opponent && content.IndexOf(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Send Message from ", GUIQuabetix.opponent), " to "), GUIQuabetix.username)) > -1) {
-						GUINavegation.chatLog = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(GUINavegation.chatLog, "\n"), Boo.Lang.Runtime.RuntimeServices.op_Addition(GUIQuabetix.opponent, "        ").Substring(0, 8)), ": "), content.Substring(content.IndexOf(":") + 1));
+					if (to == GUIQuabetix.opponent && content.IndexOf("Send Message from " + GUIQuabetix.opponent + " to " + GUIQuabetix.username) > -1) {
+						GUINavegation.chatLog = GUINavegation.chatLog + "\n" + (GUIQuabetix.opponent + "        ").Substring(0, 8) + ": " + content.Substring(content.IndexOf(":") + 1);
 						GUINavegation.showchat = true;
 					}
 				}
@@ -376,10 +372,10 @@ public class Ball_Spin_Snooker : MonoBehaviour
 	}
 
 	public virtual System.Collections.IEnumerator Logout() {
-		WWW hs_out = new WWW(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(GUIQuabetix.servername, "login.php?blab_name="), GUIQuabetix.username));
+		WWW hs_out = new WWW(GUIQuabetix.servername + "login.php?blab_name=" + GUIQuabetix.username);
 		yield return hs_out;
 		if (!(System.String.IsNullOrEmpty(hs_out.error))) {
-			print(Boo.Lang.Runtime.RuntimeServices.op_Addition("Error: ", hs_out.error));
+			print("Error: " + hs_out.error);
 		}
 		GUISettings.disabled = false;
 		GUIQuabetix.loggedin = false;
@@ -388,17 +384,17 @@ public class Ball_Spin_Snooker : MonoBehaviour
 	public virtual System.Collections.IEnumerator SendMsg (System.String msg){
 		WWWForm form=new WWWForm();
 		form.AddField("ajx_user",GUIQuabetix.userid);
-		form.AddField("ajx_name",Boo.Lang.Runtime.RuntimeServices.op_Addition(GUIQuabetix.status,GUIQuabetix.username));
+		form.AddField("ajx_name",GUIQuabetix.status + GUIQuabetix.username);
 		form.AddField("ajx_last",GUIQuabetix.lastID);
 		form.AddField("ajx_zone",0);
 		form.AddField("rnd",36843314);
 		form.AddField("ajx_line",msg);
 		form.AddField("ajx_lbiu","000");
 		form.AddField("ajx_lclr",0);
-		WWW hs_send=new WWW(Boo.Lang.Runtime.RuntimeServices.op_Addition(GUIQuabetix.servername,"aroom.php"),form);
+		WWW hs_send=new WWW(GUIQuabetix.servername + "aroom.php",form);
 		yield return hs_send;
 		if(!(System.String.IsNullOrEmpty(hs_send.error))){
-			GUINavegation.chatLog=Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(GUINavegation.chatLog,"\nMessage Error: "),hs_send.error);
+			GUINavegation.chatLog=GUINavegation.chatLog + "\nMessage Error: " + hs_send.error;
 			GUINavegation.showchat=true;
 		}
 	}

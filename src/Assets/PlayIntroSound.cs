@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Boo.Lang.Runtime;
 using System.Collections.Generic;
 using System;
 using UnityScript.Lang;
