@@ -229,17 +229,17 @@ public class Ball_Spin_Snooker : MonoBehaviour
 		if(bigSpinBall.active){
 			transform.localEulerAngles=bigSpinBall.transform.localEulerAngles;
 		}
-		if((prevRotation!=new Vector3(0f,0f,0f))&&(transform.localEulerAngles==new Vector3(0f,0f,0f))){
-			bigSpinBall.transform.localEulerAngles=new Vector3(0f,0f,0f);
+		if((prevRotation!=Vector3.zero)&&(transform.localEulerAngles==Vector3.zero)){
+			bigSpinBall.transform.localEulerAngles=Vector3.zero;
 		}
 		prevRotation=transform.localEulerAngles;
 		if(Input.GetKeyDown("m")&&!(GUINavegation.showchat)){
 			Masse=!(Masse);
 		}
 		if(Masse==true){
-			BallColor.SetColor("_Color",new Color((float)(0.7f),(float)(0.7f),(float)(0.1f),(float)(1)));
+			BallColor.SetColor("_Color",new Color(0.7f,0.7f,0.1f,1));
 		}else{
-			BallColor.SetColor("_Color",new Color((float)(1),(float)(1),(float)(1),(float)(1)));
+			BallColor.SetColor("_Color",new Color(1,1,1,1));
 		}
 	}
 
@@ -268,7 +268,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 	public virtual System.Collections.IEnumerator Beacon() {
 		while (GUIQuabetix.loggedin) {
 			StartCoroutine(Beam());
-			yield return new WaitForSeconds((float)2);
+			yield return new WaitForSeconds(2);
 		}
 	}
 
@@ -286,7 +286,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 				GUINavegation.chatLog = GUINavegation.chatLog + "\nGame Room Error: " + hs_get.error;
 				GUINavegation.chatLog = GUINavegation.chatLog + "\nYou may experience problems";
 				GUINavegation.showchat = true;
-				yield return new WaitForSeconds((float)2);
+				yield return new WaitForSeconds(2);
 			} else {
 				string texto;
 				texto = hs_get.text;
@@ -326,7 +326,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 					if (disconncounter > 3) {
 						GUINavegation.chatLog = GUINavegation.chatLog + "\n" + GUIQuabetix.opponent + " is not online. Disconnecting...";
 						GUINavegation.showchat = true;
-						yield return new WaitForSeconds((float)2);
+						yield return new WaitForSeconds(2);
 						StartCoroutine(Logout());
 						GUINavegation.showchat = false;
 						GUISettings.selectionMode = 0;
@@ -357,7 +357,7 @@ public class Ball_Spin_Snooker : MonoBehaviour
 						GUINavegation.chatLog = GUINavegation.chatLog + "\nGame terminated by " + GUIQuabetix.opponent + " \nDisconnecting...";
 						GUINavegation.messagenabler = false;
 						GUINavegation.showchat = true;
-						yield return new WaitForSeconds((float)2);
+						yield return new WaitForSeconds(2);
 						StartCoroutine(Logout());
 						GUINavegation.showchat = false;
 						GUISettings.selectionMode = 0;

@@ -29,7 +29,7 @@ maxwidth=Screen.width;
 maxheight=Screen.height;
 if(Screen.width<GUISettings.widthLimit || PlayIntroSound.isMobile)
 {
-GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, new Vector3(0, 1, 0)),  new Vector3(1.0f*Screen.width/GUISettings.widthLimit, 1.0f*Screen.width/GUISettings.widthLimit, 1));
+GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, Vector3.up),  new Vector3(1.0f*Screen.width/GUISettings.widthLimit, 1.0f*Screen.width/GUISettings.widthLimit, 1));
  maxwidth=GUISettings.widthLimit;
  maxheight=(GUISettings.widthLimit*Screen.height)/(Screen.width);
 }

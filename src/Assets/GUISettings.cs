@@ -99,7 +99,7 @@ public class GUISettings : MonoBehaviour {
 		float tTime = Time.time;
 
 		while(Time.time < tTime + 0.2f){
-			groupOffset = (int)Mathf.SmoothStep( (float)groupOffset, (float)((settingsGroup-1)*-800), 3.75f*(Time.time-tTime));
+			groupOffset = (int)Mathf.SmoothStep( groupOffset, (settingsGroup-1)*-800, 3.75f*(Time.time-tTime));
 			yield return null;
 		}
 
@@ -176,7 +176,7 @@ public class GUISettings : MonoBehaviour {
 		
 		if(Screen.width < widthLimit || PlayIntroSound.isMobile){
 			
-			GUI.matrix = (Matrix4x4.TRS( Vector3.zero, Quaternion.AngleAxis( 0, new Vector3( 0, 1, 0 ) ), new Vector3( ( 1f * Screen.width ) / widthLimit, ( 1f * Screen.width ) / widthLimit, 1 ) ));
+			GUI.matrix = (Matrix4x4.TRS( Vector3.zero, Quaternion.AngleAxis( 0, Vector3.up ), new Vector3( ( 1f * Screen.width ) / widthLimit, ( 1f * Screen.width ) / widthLimit, 1 ) ));
 			
 			maxwidth  = widthLimit;
 			maxheight = (widthLimit * Screen.height) / Screen.width;
