@@ -303,8 +303,8 @@ public class Ball_Spin_Snooker : MonoBehaviour
 					}
 					texto = texto.Substring(texto.IndexOf("|") + 1);
 				}
-				bool isininlist;
-				isininlist = false;
+				bool isinlist;
+				isinlist = false;
 				if (people.length > 0) {
 					string name;
 					string nid;
@@ -317,11 +317,11 @@ public class Ball_Spin_Snooker : MonoBehaviour
 						nid = str.Substring(0, str.IndexOf("#"));
 						name = str.Substring(str.IndexOf("#") + 1);
 						if (GUIQuabetix.opponent == name) {
-							isininlist = true;
+							isinlist = true;
 						}
 					}
 				}
-				if (!(isininlist)) {
+				if (!(isinlist)) {
 					disconncounter = disconncounter + 1;
 					if (disconncounter > 3) {
 						GUINavegation.chatLog = GUINavegation.chatLog + "\n" + GUIQuabetix.opponent + " is not online. Disconnecting...";
